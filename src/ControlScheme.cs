@@ -307,3 +307,16 @@ public class ControlScheme
 		}
 	}
 }
+
+/// <summary>
+/// Joystick is what a player asks for; ControlScheme resolves it to the pad type it detects.
+/// </summary>
+public enum ControllerScheme
+{
+	Keyboard,
+	Joystick,
+	PlayStation,
+	XBox,
+	DInput,
+	Logitech
+}

@@ -600,3 +600,17 @@ public class SelectMenu : MonoBehaviour
 		clip.SetData(data,0);
 	}
 }
+
+public enum MenuState
+{
+	StageSelect,
+	Controller,
+	RecordAudio,
+	Ready
+}
+
+public enum RecordState
+{
+	Ready,
+	Recording
+}

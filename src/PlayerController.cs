@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayerController : MonoBehaviour
+{
+	// Every player starts alive.
+	public bool IsAlive = true;
+}
