@@ -59,6 +59,7 @@ public static class Program
 		string rest = string.Join(" ", words.Skip(1));
 		float x, y;
 		int n;
+		bool frames = false;
 		switch (words.FirstOrDefault())
 		{
 			case "joystick":
@@ -72,8 +73,8 @@ public static class Program
 				break;
 			case "key":
 				Host.Keys.Add(rest);
-				Host.Click = null;
-				goto case "frames";
+				frames = true;
+				break;
 			case "click":
 				if (words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y))
 				{
@@ -90,16 +91,9 @@ public static class Program
 						Host.Click = Find(text, n);
 					}
 					if (Host.Click == null)
-					{
 						Console.WriteLine("no control shows " + text);
-						break;
-					}
 				}
-				goto case "frames";
-			case "frames":
-				// One frame answers the key or click, the next draws what it led to.
-				Host.Frame();
-				Host.Frame();
+				frames = Host.Click != null;
 				break;
 			case "screen":
 				foreach (GUIControl c in Host.Controls)
@@ -113,6 +107,12 @@ public static class Program
 			default:
 				Console.WriteLine("commands: joystick NAME, mic FILE.wav, wait SECONDS, key KEY, click TEXT [N], click X Y, screen");
 				break;
+		}
+		if (frames)
+		{
+			// One frame answers the key or click, the next draws what it led to.
+			Host.Frame();
+			Host.Frame();
 		}
 	}
 

@@ -308,11 +308,16 @@ public class ScriptTests
 		Assert.Same(bottom, renderers[1].material.mainTexture);
 		Assert.Same(top, renderers[3].material.mainTexture);
 
-		Material shared = new Material(), gun = new Material();
+		Material shared = new Material();
+		Material[] own = { new Material(), new Material(), new Material(), new Material() };
+		vision.SetTopMaterials(shared);
 		vision.SetBottomMaterials(shared);
-		vision.SetTopVisionMaterial(shared);
-		vision.SetTopGunMaterial(gun);
-		Assert.Equal(new[] { gun, shared, shared, shared }, System.Array.ConvertAll(renderers, r => r.material));
+		Assert.All(renderers, r => Assert.Same(shared, r.material));
+		vision.SetTopGunMaterial(own[0]);
+		vision.SetTopVisionMaterial(own[1]);
+		vision.SetBottomGunMaterial(own[2]);
+		vision.SetBottomVisionMaterial(own[3]);
+		Assert.Equal(own, System.Array.ConvertAll(renderers, r => r.material));
 	}
 
 	[Fact]
