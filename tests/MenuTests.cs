@@ -112,8 +112,7 @@ public class MenuTests
 		Start("key space", "click Level1");
 		PlugMicrophone(0.5f);
 		Program.Command("click Play");
-		List<AudioSource> started = new List<AudioSource>();
-		Host.SoundStarted = started.Add;
+		List<AudioSource> started = ScriptTests.RecordSounds();
 		AudioSource music = MusicLoop.MusicInstance.GetComponent<AudioSource>();
 
 		Program.Command("click Record");

@@ -21,7 +21,7 @@ public class ScriptTests
 		Assert.Equal(y, actual.y, 4);
 	}
 
-	static List<AudioSource> RecordSounds()
+	internal static List<AudioSource> RecordSounds()
 	{
 		List<AudioSource> started = new List<AudioSource>();
 		Host.SoundStarted = started.Add;

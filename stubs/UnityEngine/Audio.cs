@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine (not Unity's code): clips that hold samples, sources that play
 // for their clip's length in game time, and microphones that the host plugs in. Nothing is heard.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -80,14 +81,13 @@ namespace UnityEngine
 		/// <summary>A mono clip of lengthSec seconds of what the device hears, silence past its end.</summary>
 		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
 		{
-			float[] heard = Host.Microphones[deviceName].Key;
-			int rate = Host.Microphones[deviceName].Value;
+			KeyValuePair<float[], int> heard = Host.Microphones[deviceName];
 			AudioClip clip = AudioClip.Create(deviceName, lengthSec * frequency, 1, frequency, false);
 			float[] data = new float[clip.samples];
 			for (int i = 0; i < data.Length; i++)
 			{
-				long at = (long)i * rate / frequency;
-				data[i] = at < heard.Length ? heard[at] : 0f;
+				long at = (long)i * heard.Value / frequency;
+				data[i] = at < heard.Key.Length ? heard.Key[at] : 0f;
 			}
 			clip.SetData(data, 0);
 			return clip;
