@@ -7,6 +7,8 @@ public class BalloonControl : MonoBehaviour {
 	
 	public PlayerController connectedPlayer;
 	
+	private bool burst = false;
+	
 	void Start() {
 		
 		if (connectedPlayer == null)
@@ -19,10 +21,10 @@ public class BalloonControl : MonoBehaviour {
 	
 	void Update () {
 		
-		// Runs every frame while the player is dead, so each gut's velocity is set again every
-		// frame, not only at the burst.
-		if (!connectedPlayer.IsAlive)
+		// Bursts once, on the first frame the player is dead.
+		if (!connectedPlayer.IsAlive && !burst)
 		{
+			burst = true;
 			Debug.Log ("UNLEASH THE BALLOOOOOOON");
 			gameObject.GetComponent<Renderer>().enabled = false;
 			foreach (Rigidbody gut in theGuts)
