@@ -48,10 +48,10 @@ public class MultiAudioListener : MonoBehaviour
 			// make it sound consistent globally and locally (ie screenXscreenXscreenXglobal) 
 			foreach(Transform listener in Listener.listeners)
 			{
-				// Plays once per split-screen listener at the source's offset from that listener,
-				// so each screen hears it from its own relative position; two listeners mean two
-				// copies at this volume.
-				AudioSource.PlayClipAtPoint(clip,sourceLocation.position - listener.position, volume);
+				// Plays once per split-screen listener, at the source's offset from that listener
+				// taken from the global listener, so each screen hears it from its own relative
+				// position; two listeners mean two copies at this volume.
+				AudioSource.PlayClipAtPoint(clip,Listener.transform.position + sourceLocation.position - listener.position, volume);
 			}
 		}
 	}

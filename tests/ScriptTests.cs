@@ -107,6 +107,7 @@ public class ScriptTests
 		gun.position = new Vector3(5, 0, 0);
 		Transform top = new GameObject("Top").transform;
 		top.position = new Vector3(1, 0, 0);
+		GameObject.Find("Audio Listener").transform.position = new Vector3(0, 0, 10);
 
 		MultiAudioListener.PlaySound(clip, gun);
 		MultiAudioListener.AddListener(top);
@@ -115,7 +116,7 @@ public class ScriptTests
 		MultiAudioListener.RemoveListeners();
 		MultiAudioListener.PlaySound(clip, gun);
 
-		Assert.Equal(new[] { new Vector3(0, 0, 0), new Vector3(4, 0, 0), new Vector3(0, 0, 0), new Vector3(0, 0, 0) },
+		Assert.Equal(new[] { new Vector3(0, 0, 10), new Vector3(4, 0, 10), new Vector3(0, 0, 10), new Vector3(0, 0, 10) },
 			started.ConvertAll(s => s.transform.position));
 		Assert.Equal(new[] { 0.25f, 0.5f, 0.5f, 0.25f }, started.ConvertAll(s => s.volume));
 		Assert.Equal("One shot audio", started[0].gameObject.name);
@@ -188,6 +189,10 @@ public class ScriptTests
 		Assert.True(gut.activeInHierarchy);
 		Assert.False(gutBody.isKinematic);
 		Assert.Null(gut.transform.parent);
+		Assert.Equal(new Vector3(1, 3, 0), gutBody.velocity);
+
+		gut.transform.position = new Vector3(0, 5, 0);
+		Host.Frame();
 		Assert.Equal(new Vector3(1, 3, 0), gutBody.velocity);
 	}
 
