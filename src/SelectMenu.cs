@@ -204,7 +204,7 @@ public class SelectMenu : MonoBehaviour
         }
 		
 		// populate level name list 
-		levelNames.Add("- Random - ");
+		levelNames.Add(GameController.RANDOM_LEVEL_TEXT);
 		foreach(string levelName in LevelManager.Instance.LevelNames)
 		{
 			levelNames.Add(levelName);
@@ -237,7 +237,7 @@ public class SelectMenu : MonoBehaviour
 		// Scales the title with width and clamps it to 32..96 points. Width 1900 gives 192,
 		// clamped to 96; width 475 gives 48; width 200 gives 20, raised to 32.
 		GUIStyles.TitleLabelStyle.fontSize = Mathf.Max(Mathf.Min((int)((float)Screen.width / 950f * 96), 96), 32);
-		GUI.Label(new Rect((Screen.width - TITLE_LABEL_WIDTH)/2 + TITLE_LABEL_X_OFFSET,TITLE_LABEL_Y_OFFSET,TITLE_LABEL_WIDTH,TITLE_LABEL_HEIGHT),"A False Sense of Self", GUIStyles.TitleLabelStyle);
+		GUI.Label(new Rect((Screen.width - TITLE_LABEL_WIDTH)/2 + TITLE_LABEL_X_OFFSET,TITLE_LABEL_Y_OFFSET,TITLE_LABEL_WIDTH,TITLE_LABEL_HEIGHT),GameController.GAME_TITLE, GUIStyles.TitleLabelStyle);
 		
 		switch(menuState)
 		{
