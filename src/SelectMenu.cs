@@ -236,7 +236,7 @@ public class SelectMenu : MonoBehaviour
 		
 		// Scales the title with width and clamps it to 32..96 points. Width 1900 gives 192,
 		// clamped to 96; width 475 gives 48; width 200 gives 20, raised to 32.
-		GUIStyles.TitleLabelStyle.fontSize = Mathf.Max(Mathf.Min((int)((float)Screen.width / 950f * 96), 96), 32);
+		GUIStyles.TitleLabelStyle.fontSize = Mathf.Max(Mathf.Min((int)(Screen.width / 950f * 96), 96), 32);
 		GUI.Label(new Rect((Screen.width - TITLE_LABEL_WIDTH)/2 + TITLE_LABEL_X_OFFSET,TITLE_LABEL_Y_OFFSET,TITLE_LABEL_WIDTH,TITLE_LABEL_HEIGHT),GameController.GAME_TITLE, GUIStyles.TitleLabelStyle);
 		
 		switch(menuState)
@@ -582,7 +582,7 @@ public class SelectMenu : MonoBehaviour
 		
 		for(int i = 0;i<endpoint; i += 1)
 		{
-			float curveValue = (float)i/(float)endpoint;
+			float curveValue = (float)i/endpoint;
 			// (sin(x*pi - pi/2) + 1) / 2 rises smoothly from 0 at x = 0 to 1 at x = 1; sample 2205
 			// of 4410 is scaled by 0.5.
 			data[i] = data[i]*(Mathf.Sin(curveValue*Mathf.PI - Mathf.PI/2)+1)/2;
@@ -593,7 +593,7 @@ public class SelectMenu : MonoBehaviour
 		{
 			// Counts down from the end, so the last sample is scaled by about 0 and sample
 			// clipSamples-endpoint by 1.
-			float curveValue = (float)(clipSamples-i)/(float)endpoint;
+			float curveValue = (float)(clipSamples-i)/endpoint;
 			data[i] = data[i]*(Mathf.Sin(curveValue*Mathf.PI - Mathf.PI/2)+1)/2;
 		}
 		

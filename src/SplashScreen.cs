@@ -17,7 +17,7 @@ public class SplashScreen : MonoBehaviour
 		// Above a 1.8 aspect the square is Screen.height * 1.8 on a side, so it is taller than the
 		// screen and centered, with its top and bottom off screen; otherwise it is as wide as the
 		// screen.
-		if ((float)Screen.width / (float)Screen.height > 1.8f)
+		if ((float)Screen.width / Screen.height > 1.8f)
 		{
 			height = Screen.height * 1.8f;
 			width = height;

@@ -78,7 +78,7 @@ public class VisionManager : MonoBehaviour {
 		angleDiff = player2TargetRot - (screen2.eulerAngles.z >180.0f ? screen2.eulerAngles.z - 360.0f : screen2.eulerAngles.z);
 		if (player2TargetRot < 0.0f)
 		{
-			screen2.transform.RotateAround(screen2.position, screen2.forward, Mathf.Max(angleDiff, -player2RotSpeed * Time.deltaTime ));
+			screen2.RotateAround(screen2.position, screen2.forward, Mathf.Max(angleDiff, -player2RotSpeed * Time.deltaTime ));
 		}
 		else
 		{
