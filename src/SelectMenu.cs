@@ -343,9 +343,8 @@ public class SelectMenu : MonoBehaviour
         { 
             newControl1 = (newControl0 == 0) ? 1 : 0;
         }
-        string newSensitivity;
         // Shows at most three characters: 1.2345 becomes "1.2", 4 stays "4", 0.1 stays "0.1".
-        newSensitivity = newXCameraSensitivity0.ToString().Substring(0, Mathf.Min(3,newXCameraSensitivity0.ToString().Length)); 
+        string newSensitivity = newXCameraSensitivity0.ToString().Substring(0, Mathf.Min(3,newXCameraSensitivity0.ToString().Length)); 
         // Labels sit in the left 400 pixels of the center; sliders at the same y fill the right
         // 400.
         GUI.Label(new Rect(Screen.width / 2 - 400 + LABEL0_XMOUSE_X_OFFSET, LABEL0_XMOUSE_Y_OFFSET, LABEL0_XMOUSE_WIDTH, LABEL0_XMOUSE_HEIGHT), "Horiz Look Sensitivity " + newSensitivity, GUIStyles.NormalLabelStyle);
